@@ -134,7 +134,7 @@ public static class Scenes
         vacuumController.specialBubbleSound = Sound("SpecialBubbleSound", vacuum);
         vacuumController.absorbation = Clip("Absorbation");
         // The floor panel lies behind the icons and the vacuum (higher z), from y -10 up to -6.4.
-        GameObject table = Make("StatusTable", 0, -8.2f);
+        GameObject table = Make("StatusTable");
         table.transform.localPosition = new Vector3(0, -8.2f, 1);
         table.AddComponent<BoxCollider2D>().size = new Vector2(40, 3.6f);
         table.AddComponent<StatusTableController>();

@@ -98,7 +98,6 @@ namespace UnityEngine
     {
         public GameObject gameObject { get; internal set; }
         public Transform transform => gameObject.transform;
-        public string tag => gameObject.tag;
 
         public override string name
         {
@@ -166,12 +165,8 @@ namespace UnityEngine
         internal long yieldFrame;
     }
 
-    public class YieldInstruction
-    {
-    }
-
     // Waits in scaled game time, so it stalls while Time.timeScale is 0.
-    public class WaitForSeconds : YieldInstruction
+    public class WaitForSeconds
     {
         internal readonly float seconds;
 
