@@ -1039,9 +1039,8 @@ public class GamePlayController : MonoBehaviour
 
     void changeBubbleSpriteIbBonusTime(ref GameObject bubbleClone)
     {
-        // The int cast drops the fraction, so 5 appears only when the value is exactly 5. Pink is
-        // therefore almost never picked.
-        int rndNum = (int)GenerateRandomNumber(1, 5);
+        // Convert.ToInt32 rounds to nearest, so 1 and 5 get half the chance of the inner colours.
+        int rndNum = Convert.ToInt32(GenerateRandomNumber(1, 5));
         switch (rndNum)
         {
             case 1:
