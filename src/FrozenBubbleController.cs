@@ -10,8 +10,8 @@ public class FrozenBubbleController : MonoBehaviour {
 
     private void fadeSpriteHelper(ref SpriteRenderer rend, int i)
     {
-        float tmp = i / 255.0f;
-        rend.color = new Color(rend.color.r, rend.color.g, rend.color.b, tmp);
+        float alpha = i / 255.0f;
+        rend.color = new Color(rend.color.r, rend.color.g, rend.color.b, alpha);
     }
 
     IEnumerator fadeSpriteIn(int alphaLowerBound, int alphaUpperBound, float secsToWait)

@@ -228,7 +228,7 @@ public class GamePlayController : MonoBehaviour
         int[] bestScores = new int[5];
         // Scores are stored as five separate keys. Missing keys read as 0, so the first five games
         // always enter the table.
-        for (int varIter = 0; varIter < 5; varIter++) bestScores[varIter] = PlayerPrefs.GetInt("bestScores[" + varIter + "]");
+        for (int i = 0; i < 5; i++) bestScores[i] = PlayerPrefs.GetInt("bestScores[" + i + "]");
 
         gameOverPanel.SetActive(true);
 

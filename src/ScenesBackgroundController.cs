@@ -25,9 +25,9 @@ public class ScenesBackgroundController : MonoBehaviour
         // dragging.
         if (!isPauseOn && Input.touchCount > 0)
         {
-            Vector2 startPosition = Input.GetTouch(0).position;
+            Vector2 touchPosition = Input.GetTouch(0).position;
             // A zero-direction raycast finds the collider under the touch point.
-            RaycastHit2D hit = Physics2D.Raycast(Camera.main.ScreenToWorldPoint(startPosition), Vector2.zero);
+            RaycastHit2D hit = Physics2D.Raycast(Camera.main.ScreenToWorldPoint(touchPosition), Vector2.zero);
             var phase = Input.GetTouch(0).phase;
 
             if (hit.collider != null && toDrag == null && phase == TouchPhase.Began) {
@@ -39,7 +39,7 @@ public class ScenesBackgroundController : MonoBehaviour
             }
             if (toDrag != null && phase == TouchPhase.Moved)
             {
-                dragBubble(toDrag, ref startPosition);
+                dragBubble(toDrag, ref touchPosition);
                 return;
             }
             if (toDrag != null && (phase == TouchPhase.Ended || phase == TouchPhase.Canceled))

@@ -63,8 +63,8 @@ public class SimpleBubbleController : MonoBehaviour
     void fadeSpriteHelper(ref SpriteRenderer rend, int i)
     {
         // Maps 0–255 onto 0–1, e.g. 128 gives about 0.5.
-        float r = i / 255f;
-        rend.color = new Color(rend.color.r, rend.color.g, rend.color.b, r);
+        float alpha = i / 255f;
+        rend.color = new Color(rend.color.r, rend.color.g, rend.color.b, alpha);
     }
 
 
