@@ -322,7 +322,7 @@ public class GamePlayController : MonoBehaviour
     {
         // Bands are checked from the highest score down, so each branch means score above its own
         // threshold and at most the one above it.
-        float score = vacuum.gameObject.GetComponent<VaccumController>().score;
+        float score = vacuum.GetComponent<VaccumController>().score;
 
         if (score > 90000)
         {
@@ -659,7 +659,7 @@ public class GamePlayController : MonoBehaviour
         // example bounds[0] = 4 gives radius 1..3.
         int radius = rand.Next(1, bounds[0]);
         GameObject bubbleClone = getBubbleClone(radius);
-        SimpleBubbleController bubbleParams = (SimpleBubbleController)bubbleClone.GetComponent<SimpleBubbleController>();
+        SimpleBubbleController bubbleParams = bubbleClone.GetComponent<SimpleBubbleController>();
 
         // Keeps the whole bubble inside the side limits: wider bubbles get a narrower range.
         // Radius 3 spawns with x in -15..13.
