@@ -169,9 +169,9 @@ public class GamePlayController : MonoBehaviour
         }
 
 
-        // isFirstTime reads 0 when the key is missing and treatGameOver always writes 0, so this
-        // condition holds on every run on this device.
-        if (isFirstTime == 0 && isNewBestScore && needToShowBestScoreEffect) // for new players
+        // isFirstTime is 1 only in the first game after the main menu seeds it. treatGameOver writes
+        // 0, so the effect shows from the next game on.
+        if (isFirstTime == 0 && isNewBestScore && needToShowBestScoreEffect)
         {
             playNewBestScoreEffect();
         }
@@ -555,8 +555,7 @@ public class GamePlayController : MonoBehaviour
         }
 
         // gameLevel always holds 1..11 once Start has run, so this branch covers levels 1 and 2.
-        // The final return null is reached only if the level is below 1, which createBubble does
-        // not guard against.
+        // It also takes any level below 1, so the final return null is never reached.
         if (gameLevel < 3)
         {
             bubbleClone = Instantiate(bubble);
